@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Resto.Front.Api;
+using Resto.Front.Api.Attributes;
+using Plugin.Extension;
+using Serilog;
+using Sentry.Serilog;
+using Awesome.Iiko.ViewSession;
+using Ixtano = Plugin.Ixtano;
+
+namespace Plugin
+{
+    [PluginLicenseModuleId(21016318)]
+    public sealed class EntryPoint : IFrontPlugin
+    {
+        /// <summary>
+        /// Stack so Dispose releases subscriptions in reverse order of registration, last added
+        /// first.
+        /// </summary>
+        private readonly Stack<IDisposable> subscriptions;
+
+        public EntryPoint()
+        {
+            subscriptions = new Stack<IDisposable>();
+
+            // Any failure is logged and swallowed so the constructor still returns; modules after
+            // the failing step are then never started.
+            try
+            {
+                // Must run first: the Serilog logger and both plugin contexts are set up here
+                // before any module logs or uses them.
+                InitializeComponents();
+                ViewSession.Initialize();
+                Ixtano.Main.Run(subscriptions);
+                State.Main.Run(subscriptions);
+                ShowStartInfo();
+            }
+            catch (Exception e)
+            {
+                PluginContext.Log.Error(e.Message, e);
+            }
+        }
+
+        private void ShowStartInfo()
+        {
+            try
+            {
+                Log.Warning("Start project:{ProjectName}, version:{ReleaseVersion}, env:{ReleaseType}",
+                            "iiko-ixtano",
+                            "0.5.1.128",
+                            "dev");
+            }
+            catch (Exception e)
+            {
+                PluginContext.Log.Error(e.Message, e);
+            }
+        }
+
+        private void InitializeComponents()
+        {
+            InitializeLogger();
+            Ixtano.PluginContext.Initialize();
+            State.PluginContext.Initialize();
+        }
+
+        private static void InitializeLogger()
+        {
+            Log.Logger = new LoggerConfiguration()
+                .Enrich.WithProperty("ProjectName", "iiko-ixtano")
+                .Enrich.WithProperty("SourceName", "plugin")
+                .Enrich.WithProperty("ReleaseVersion", "0.5.1.128")
+                .Enrich.WithProperty("ReleaseType", "dev")
+                .WriteTo.Sentry(item =>
+                {
+                    item.Dsn = "https://public-key@sentry.example/1";
+                    // Sends default personally identifiable data along with events.
+                    item.SendDefaultPii = true;
+                    item.StackTraceMode = Sentry.StackTraceMode.Enhanced;
+                    item.MaxBreadcrumbs = 300;
+                    item.Environment = "dev";
+                    item.Release = "0.5.1.128";
+                    // Information and above become breadcrumbs; only Warning and above are sent as
+                    // events, which is why the start info is logged at Warning.
+                    item.MinimumBreadcrumbLevel = Serilog.Events.LogEventLevel.Information;
+                    item.MinimumEventLevel = Serilog.Events.LogEventLevel.Warning;
+                    AddIikoTags(item);
+                })
+                .WriteTo.IikoSink()
+                .CreateLogger();
+        }
+
+        private static void AddIikoTags(SentrySerilogOptions item)
+        {
+            // Each host lookup may return null; the null-conditional then adds a null tag value
+            // instead of throwing.
+            var terminal = PluginContext.Operations.GetHostTerminal();
+            item.DefaultTags.Add("TerminalId", terminal?.Id.ToString());
+            item.DefaultTags.Add("TerminalName", terminal?.Name);
+
+            var terminalsGroup = PluginContext.Operations.GetHostTerminalsGroup();
+            item.DefaultTags.Add("TerminalsGroupId", terminalsGroup?.Id.ToString());
+            item.DefaultTags.Add("TerminalsGroupName", terminalsGroup?.Name);
+
+            var restaurant = PluginContext.Operations.GetHostRestaurant();
+            item.DefaultTags.Add("RestaurantName", restaurant?.Name);
+            item.DefaultTags.Add("DepartmentCode", restaurant?.DepartmentCode);
+            item.DefaultTags.Add("CompanyName", restaurant?.CompanyName);
+            // For a null restaurant, restaurant?.DepartmentId.ToString() yields null rather than
+            // failing.
+            item.DefaultTags.Add("DepartmentId", restaurant?.DepartmentId.ToString());
+        }
+
+        /// <summary>
+        /// Teardown runs in reverse of startup: modules stop, then subscriptions are released, then
+        /// the view session and finally the logger.
+        /// </summary>
+        public void Dispose()
+        {
+            try
+            {
+                // Each stop has its own try so one failing step does not skip the rest; an
+                // InvalidComObjectException is ignored here.
+                Ixtano.Main.Stop();
+            }
+            catch (System.Runtime.InteropServices.InvalidComObjectException)
+            {
+            }
+            catch (Exception ex)
+            {
+                PluginContext.Log.Error(ex.Message, ex);
+            }
+
+            try
+            {
+                State.Main.Stop();
+            }
+            catch (System.Runtime.InteropServices.InvalidComObjectException)
+            {
+            }
+            catch (Exception ex)
+            {
+                PluginContext.Log.Error(ex.Message, ex);
+            }
+
+            // Pop removes the item before Dispose runs, so a throwing subscription is not retried
+            // and the loop always ends.
+            while (subscriptions.Any())
+            {
+                try
+                {
+                    subscriptions.Pop().Dispose();
+                }
+                catch (System.Runtime.InteropServices.InvalidComObjectException)
+                {
+                    // silence
+                }
+                catch (Exception ex)
+                {
+                    PluginContext.Log.Error(ex.Message, ex);
+                } 
+            }
+
+            try
+            {
+                ViewSession.Shutdown();
+            }
+            catch (Exception ex)
+            {
+                PluginContext.Log.Error(ex.Message, ex);
+            }
+
+            // Flushes pending Sentry and host-log events; nothing sent through Log after this
+            // point is written.
+            Log.CloseAndFlush();
+            PluginContext.Log.Info("Plugin stopped.");
+        }
+    }
+}
