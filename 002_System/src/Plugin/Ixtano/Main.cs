@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+
+namespace Plugin.Ixtano
+{
+    internal static class Main
+    {
+        /// <summary>
+        /// The module subscribes to no host notification yet, so nothing is pushed onto subscriptions.
+        /// </summary>
+        public static void Run(Stack<IDisposable> subscriptions)
+        {
+            PluginContext.Log.Information("Ixtano module started.");
+        }
+
+        public static void Stop()
+        {
+            PluginContext.Log.Information("Ixtano module stopped.");
+        }
+    }
+}
