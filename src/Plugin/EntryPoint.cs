@@ -7,7 +7,6 @@ using Plugin.Extension;
 using Serilog;
 using Sentry.Serilog;
 using Awesome.Iiko.ViewSession;
-using Ixtano = Plugin.Ixtano;
 
 namespace Plugin
 {
