@@ -46,9 +46,9 @@ namespace Plugin
             try
             {
                 Log.Warning("Start project:{ProjectName}, version:{ReleaseVersion}, env:{ReleaseType}",
-                            "iiko-ixtano",
-                            "0.5.1.128",
-                            "dev");
+                            Consts.ProjectName,
+                            Consts.ReleaseVersion,
+                            Consts.ReleaseType);
             }
             catch (Exception e)
             {
@@ -66,10 +66,10 @@ namespace Plugin
         private static void InitializeLogger()
         {
             Log.Logger = new LoggerConfiguration()
-                .Enrich.WithProperty("ProjectName", "iiko-ixtano")
-                .Enrich.WithProperty("SourceName", "plugin")
-                .Enrich.WithProperty("ReleaseVersion", "0.5.1.128")
-                .Enrich.WithProperty("ReleaseType", "dev")
+                .Enrich.WithProperty("ProjectName", Consts.ProjectName)
+                .Enrich.WithProperty("SourceName", Consts.SourceName)
+                .Enrich.WithProperty("ReleaseVersion", Consts.ReleaseVersion)
+                .Enrich.WithProperty("ReleaseType", Consts.ReleaseType)
                 .WriteTo.Sentry(item =>
                 {
                     item.Dsn = "https://public-key@sentry.example/1";
@@ -77,8 +77,8 @@ namespace Plugin
                     item.SendDefaultPii = true;
                     item.StackTraceMode = Sentry.StackTraceMode.Enhanced;
                     item.MaxBreadcrumbs = 300;
-                    item.Environment = "dev";
-                    item.Release = "0.5.1.128";
+                    item.Environment = Consts.ReleaseType;
+                    item.Release = Consts.ReleaseVersion;
                     // Information and above become breadcrumbs; only Warning and above are sent as
                     // events, which is why the start info is logged at Warning.
                     item.MinimumBreadcrumbLevel = Serilog.Events.LogEventLevel.Information;
