@@ -70,44 +70,44 @@ namespace Plugin
                 .Enrich.WithProperty("SourceName", Consts.SourceName)
                 .Enrich.WithProperty("ReleaseVersion", Consts.ReleaseVersion)
                 .Enrich.WithProperty("ReleaseType", Consts.ReleaseType)
-                .WriteTo.Sentry(item =>
+                .WriteTo.Sentry(options =>
                 {
-                    item.Dsn = "https://public-key@sentry.example/1";
+                    options.Dsn = "https://public-key@sentry.example/1";
                     // Sends default personally identifiable data along with events.
-                    item.SendDefaultPii = true;
-                    item.StackTraceMode = Sentry.StackTraceMode.Enhanced;
-                    item.MaxBreadcrumbs = 300;
-                    item.Environment = Consts.ReleaseType;
-                    item.Release = Consts.ReleaseVersion;
+                    options.SendDefaultPii = true;
+                    options.StackTraceMode = Sentry.StackTraceMode.Enhanced;
+                    options.MaxBreadcrumbs = 300;
+                    options.Environment = Consts.ReleaseType;
+                    options.Release = Consts.ReleaseVersion;
                     // Information and above become breadcrumbs; only Warning and above are sent as
                     // events, which is why the start info is logged at Warning.
-                    item.MinimumBreadcrumbLevel = Serilog.Events.LogEventLevel.Information;
-                    item.MinimumEventLevel = Serilog.Events.LogEventLevel.Warning;
-                    AddIikoTags(item);
+                    options.MinimumBreadcrumbLevel = Serilog.Events.LogEventLevel.Information;
+                    options.MinimumEventLevel = Serilog.Events.LogEventLevel.Warning;
+                    AddIikoTags(options);
                 })
                 .WriteTo.IikoSink()
                 .CreateLogger();
         }
 
-        private static void AddIikoTags(SentrySerilogOptions item)
+        private static void AddIikoTags(SentrySerilogOptions options)
         {
             // Each host lookup may return null; the null-conditional then adds a null tag value
             // instead of throwing.
             var terminal = PluginContext.Operations.GetHostTerminal();
-            item.DefaultTags.Add("TerminalId", terminal?.Id.ToString());
-            item.DefaultTags.Add("TerminalName", terminal?.Name);
+            options.DefaultTags.Add("TerminalId", terminal?.Id.ToString());
+            options.DefaultTags.Add("TerminalName", terminal?.Name);
 
             var terminalsGroup = PluginContext.Operations.GetHostTerminalsGroup();
-            item.DefaultTags.Add("TerminalsGroupId", terminalsGroup?.Id.ToString());
-            item.DefaultTags.Add("TerminalsGroupName", terminalsGroup?.Name);
+            options.DefaultTags.Add("TerminalsGroupId", terminalsGroup?.Id.ToString());
+            options.DefaultTags.Add("TerminalsGroupName", terminalsGroup?.Name);
 
             var restaurant = PluginContext.Operations.GetHostRestaurant();
-            item.DefaultTags.Add("RestaurantName", restaurant?.Name);
-            item.DefaultTags.Add("DepartmentCode", restaurant?.DepartmentCode);
-            item.DefaultTags.Add("CompanyName", restaurant?.CompanyName);
+            options.DefaultTags.Add("RestaurantName", restaurant?.Name);
+            options.DefaultTags.Add("DepartmentCode", restaurant?.DepartmentCode);
+            options.DefaultTags.Add("CompanyName", restaurant?.CompanyName);
             // For a null restaurant, restaurant?.DepartmentId.ToString() yields null rather than
             // failing.
-            item.DefaultTags.Add("DepartmentId", restaurant?.DepartmentId.ToString());
+            options.DefaultTags.Add("DepartmentId", restaurant?.DepartmentId.ToString());
         }
 
         /// <summary>
